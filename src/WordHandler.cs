@@ -21,6 +21,7 @@ public class WordHandler {
 		string [] att = myTextFile.text.Split(delimiters);
 		foreach (string word in att) {
 			string trimmedWord = word.Trim();
+			myWords.Add(trimmedWord);
 			ArrayList tempList;
 			if(wordDict.TryGetValue(trimmedWord.Length,out tempList)) {
 				tempList.Add(trimmedWord);
