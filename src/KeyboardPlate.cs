@@ -14,6 +14,7 @@ public class KeyboardPlate : MonoBehaviour {
 				//Only Works for full application, not editor
 				Application.Quit();
 		}
+		if(Input.GetKeyDown(KeyCode.Tab)) enabled = !enabled;
 		
 		if(enabled){
 			// Arrows and W/S move the plate at 2 units per second in camera space, and A/D tilt it

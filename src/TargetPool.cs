@@ -104,6 +104,7 @@ public class TargetPool : MonoBehaviour {
 		
 		foreach( Target target in targets ) {
 			target.move = false;
+			target.inPlay = false;
 			ResetTarget( target.gameObject );
 		}
 	}
@@ -196,6 +197,8 @@ public class TargetPool : MonoBehaviour {
 	public void ResetTarget( GameObject thisTarget ) {
 		thisTarget.GetComponent<Target>( ).DeHighlight( );
 		thisTarget.transform.position = myTrans.position;
+		// Letters typed at a target that leaves play are abandoned
+		if( currentTarget != null && currentTarget.gameObject == thisTarget ) currentTargetProgressI = 0;
 	}
 	
 	// Decrease health
