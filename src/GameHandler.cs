@@ -67,6 +67,8 @@ public class GameHandler : MonoBehaviour {
 	// The menu's targets stand still until one is typed
 	void ShowMenu () {
 		playing = paused = false;
+		// A bomb still going off stays out of the menu
+		StopAllCoroutines();
 		targetPool.Reset();
 		targetPool.SpawnObject("start");
 		targetPool.SpawnObject("quit");

@@ -178,6 +178,8 @@ public class TargetPool : MonoBehaviour {
 	// Start or quit the game for menu targets, otherwise remove the target
 	public void HandleComplete() {
 		if( currentTargetProgressI >= currentTarget.name.Length ) {
+			// The next letter begins the word again
+			currentTargetProgressI = 0;
 			if(currentTarget.name == "start") {
 				gameHandler.NewGame();
 				return;

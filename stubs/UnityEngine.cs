@@ -162,7 +162,9 @@ public class Behaviour : Component { public bool enabled = true; }
 
 public class MonoBehaviour : Behaviour {
 	internal bool started;
-	public void StartCoroutine(IEnumerator routine) { Engine.Resume(routine); }
+	List<IEnumerator> mine = new List<IEnumerator>();
+	public void StartCoroutine(IEnumerator routine) { mine.Add(routine); Engine.Resume(routine); }
+	public void StopAllCoroutines() { mine.ForEach(r => Engine.routines.Remove(r)); mine.Clear(); }
 }
 
 public class Camera : Behaviour {
@@ -277,7 +279,7 @@ public static class Physics {
 public static class Engine {
 	internal static List<GameObject> objects = new List<GameObject>();
 	internal static List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-	static Dictionary<IEnumerator, double> routines = new Dictionary<IEnumerator, double>();
+	internal static Dictionary<IEnumerator, double> routines = new Dictionary<IEnumerator, double>();
 	static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 	static double time;
 

@@ -101,12 +101,13 @@ public class GameTests {
 	[Fact]
 	public void FinishingAWord () {
 		Example game = Round();
+		StringWriter log = ScriptTests.Capture();
+		game.Type("s");
 		Assert.Equal(3, game.handler.health);
 		Assert.DoesNotContain(game.pool.targets, t => t.inPlay);
 		game.pool.SpawnObject("sun");
 		Target sun = game.Find("sun");
 		game.Look("sun");
-		StringWriter log = ScriptTests.Capture();
 		game.Type("sun");
 		Vector3 at = GameObject.FindGameObjectWithTag("Explosion").transform.position;
 		Assert.False(sun.inPlay);
@@ -117,8 +118,9 @@ public class GameTests {
 
 		game = Menu();
 		game.Look("quit");
-		game.Type("quit");
+		game.Type("quitz");
 		Assert.True(Application.isQuitting);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -173,6 +175,9 @@ public class GameTests {
 		Assert.Equal(1, game.handler.bombs);
 		foreach(string word in new[] { "sky", "sun", "ray" })
 			game.pool.SpawnObject(word);
+		game.Find("sky").transform.position = new Vector3(-3, -2, -6);
+		game.Look("sky");
+		game.Type("sk");
 		StringWriter log = ScriptTests.Capture();
 		game.Hold(KeyCode.Return, 0);
 		Assert.Equal(2, game.pool.targets.Count(t => t.inPlay));
@@ -182,6 +187,18 @@ public class GameTests {
 		Assert.DoesNotContain(game.pool.targets, t => t.inPlay);
 		Assert.Equal(3, Regex.Matches(log.ToString(), "sound kill").Count);
 		Assert.Equal(0, game.handler.bombs);
+		game.Type("y");
+		Assert.DoesNotContain("Exception", log.ToString());
+
+		// A round that ends under a bomb leaves the menu whole
+		game = Round();
+		game.handler.health = game.handler.bombs = 1;
+		foreach(string word in new[] { "sky", "sun", "ray" })
+			game.pool.SpawnObject(word);
+		game.Find("ray").transform.position = new Vector3(0, 1, -6.95f);
+		game.Hold(KeyCode.Return, 0);
+		game.Wait(1);
+		Assert.Equal(2, game.pool.targets.Count(t => t.inPlay));
 	}
 
 	[Fact]
