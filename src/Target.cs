@@ -35,7 +35,7 @@ public class Target : MonoBehaviour {
 		
 		if(move && inPlay){
 			// The speed is rolled again every frame, and the int overload never returns maxSpeed.
-			int speed = Random.Range((int)minSpeed,(int)maxSpeed);
+			int speed = Random.Range(minSpeed,maxSpeed);
 			myTrans.Translate(Vector3.forward * Time.deltaTime * speed);
 			// A target that gets within 3 units of the player is recycled and hurts the player.
 			if(Vector3.Distance(player.transform.position,myTrans.position)<= 3f){
