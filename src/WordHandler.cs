@@ -18,8 +18,8 @@ public class WordHandler {
 		char[] delimiters = {' ', ',', '.', ':', '\t','\n'};
 		// Adjacent delimiters yield empty strings, which are stored under length 0 and never
 		// picked.
-		string [] att = myTextFile.text.Split(delimiters);
-		foreach (string word in att) {
+		string [] words = myTextFile.text.Split(delimiters);
+		foreach (string word in words) {
 			string trimmedWord = word.Trim();
 			myWords.Add(trimmedWord);
 			ArrayList tempList;
